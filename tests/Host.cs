@@ -1,6 +1,9 @@
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 // The game's state is static: one test at a time.
@@ -9,10 +12,26 @@ using Xunit;
 /// <summary>Plays Unity's part for a test: an empty world, a new game's data, a save file of its own.</summary>
 public abstract class Host
 {
-    protected Host()
+    protected const int Ground = 8;
+    protected GameObject player, hitbox;
+    protected PlayerMovement movement;
+    protected Attack attack;
+    protected Text lives;
+    protected AudioSource deathSound;
+
+    // gameData as a launch leaves it
+    static readonly (FieldInfo field, object value)[] launch =
+        typeof(gameData).GetFields(BindingFlags.Static | BindingFlags.NonPublic).Select(f => (f, f.GetValue(null))).ToArray();
+
+    protected Host() => Restart();
+
+    protected static void Restart()
     {
         Engine.Reset();
-        typeof(gameData).TypeInitializer.Invoke(null, null);
+        foreach (var (field, value) in launch)
+        {
+            field.SetValue(null, value);
+        }
         PlayerPrefs.path = Path.GetTempFileName();
     }
 
@@ -24,6 +43,15 @@ public abstract class Host
         }
     }
 
+    protected static void Tap(string button)
+    {
+        Input.Hold(button);
+        Input.Release(button);
+        Engine.Step(0.05f);
+    }
+
+    protected static void Tap(KeyCode key) => Tap(key.ToString());
+
     protected static string Scenes()
     {
         var names = new string[SceneManager.sceneCount];
@@ -32,5 +60,50 @@ public abstract class Host
             names[i] = SceneManager.GetSceneAt(i).name;
         }
         return string.Join(", ", names);
+    }
+
+    /// <summary>Music, then the room, as New Game leaves them.</summary>
+    protected static void Room(int buildIndex)
+    {
+        SceneManager.LoadScene(34, LoadSceneMode.Additive);
+        SceneManager.UnloadSceneAsync(SceneManager.GetSceneAt(0), UnloadSceneOptions.None);
+        SceneManager.LoadScene(buildIndex, LoadSceneMode.Additive);
+        Engine.Step(0.05f);
+    }
+
+    protected static GameObject Thing(string name, string tag = "Untagged", float x = 0, float y = 0)
+    {
+        var thing = new GameObject(name) { tag = tag };
+        thing.transform.position = new Vector3(x, y);
+        return thing;
+    }
+
+    /// <summary>Ground named "Tilemap" on the ground layer, its top at y 0.</summary>
+    protected static GameObject Floor(float x, float width)
+    {
+        var floor = Thing("Tilemap", x: x, y: -0.5f);
+        floor.layer = Ground;
+        floor.AddComponent<BoxCollider2D>().size = new Vector2(width, 1);
+        return floor;
+    }
+
+    /// <summary>The Player standing on the ground, with its "AttackHitbox" child.</summary>
+    protected PlayerMovement Player(float x = 0, float y = 0.5f)
+    {
+        Floor(0, 40);
+        player = Thing("Player", x: x, y: y);
+        player.AddComponent<Rigidbody2D>();
+        player.AddComponent<BoxCollider2D>();
+        player.AddComponent<SpriteRenderer>();
+        player.AddComponent<Animator>();
+        lives = new GameObject("Lives").AddComponent<Text>();
+        deathSound = player.AddComponent<AudioSource>();
+        movement = player.AddComponent<PlayerMovement>().Set("jumpableGround", (LayerMask)(1 << Ground))
+            .Set("jumpSoundEffect", player.AddComponent<AudioSource>()).Set("deathSoundEffect", deathSound).Set("livesText", lives);
+        hitbox = Thing("AttackHitbox", x: x, y: y);
+        hitbox.transform.SetParent(player.transform);
+        hitbox.AddComponent<CapsuleCollider2D>();
+        attack = hitbox.AddComponent<Attack>();
+        return movement;
     }
 }
