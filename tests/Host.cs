@@ -90,7 +90,7 @@ public abstract class Host
     /// <summary>The Player standing on the ground, with its "AttackHitbox" child.</summary>
     protected PlayerMovement Player(float x = 0, float y = 0.5f)
     {
-        Floor(0, 40);
+        Floor(x, 40);
         player = Thing("Player", x: x, y: y);
         player.AddComponent<Rigidbody2D>();
         player.AddComponent<BoxCollider2D>();
@@ -105,5 +105,51 @@ public abstract class Host
         hitbox.AddComponent<CapsuleCollider2D>();
         attack = hitbox.AddComponent<Attack>();
         return movement;
+    }
+
+    /// <summary>Strikes the target from the AttackHitbox with a new attack, the last one's cooldown over.</summary>
+    protected void Strike(GameObject target)
+    {
+        Frames(1f);
+        Tap("Fire1");
+        target.SendMessage("OnTriggerStay2D", hitbox.GetComponent<CapsuleCollider2D>());
+    }
+
+    protected static EnemyMovement Enemy(string type, float x, float y = 0.5f, GameObject projectile = null)
+    {
+        if (GameObject.Find("Enemies") == null)
+        {
+            new GameObject("Enemies");
+        }
+        var enemy = Thing(type, "Enemy", x, y);
+        enemy.AddComponent<Rigidbody2D>();
+        enemy.AddComponent<BoxCollider2D>();
+        enemy.AddComponent<SpriteRenderer>();
+        enemy.AddComponent<Animator>();
+        var behaviour = enemy.AddComponent<EnemyMovement>().Set("EnemyType", type).Set("distanceFromEdge", 1f).Set("jumpableGround", (LayerMask)(1 << Ground));
+        behaviour.projectile = projectile;
+        return behaviour;
+    }
+
+    protected static GameObject Prefab(string name)
+    {
+        var prefab = Thing(name);
+        prefab.AddComponent<Rigidbody2D>();
+        prefab.AddComponent<SpriteRenderer>();
+        return Engine.Asset(prefab);
+    }
+
+    protected static int Health(MonoBehaviour behaviour) =>
+        (int)behaviour.GetType().GetField("health", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(behaviour);
+
+    /// <summary>How many active objects bear the name; they are renamed so that the next count sees only new ones.</summary>
+    protected static int Count(string name)
+    {
+        int count = 0;
+        for (GameObject found; (found = GameObject.Find(name)) != null; count++)
+        {
+            found.name = "Counted";
+        }
+        return count;
     }
 }
