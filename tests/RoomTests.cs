@@ -73,13 +73,19 @@ public class RoomTests : Host
         Frames(0.05f);
         Assert.Equal("ProtectorOfTheForest", Playing());
 
-        SceneManager.UnloadSceneAsync(SceneManager.GetSceneAt(1), UnloadSceneOptions.None);
-        SceneManager.LoadScene(24, LoadSceneMode.Additive);
-        Frames(0.05f);
-        gameData.prevRoom = gameData.lastRoom;
-        gameData.lastRoom = "Clouds 24";
-        Frames(0.05f);
-        Assert.Equal("CloudRuins", Playing());
+        string Enter(int buildIndex)
+        {
+            SceneManager.UnloadSceneAsync(SceneManager.GetSceneAt(1), UnloadSceneOptions.None);
+            SceneManager.LoadScene(buildIndex, LoadSceneMode.Additive);
+            Frames(0.05f);
+            gameData.prevRoom = gameData.lastRoom;
+            gameData.lastRoom = SceneManager.GetSceneAt(1).name;
+            Frames(0.05f);
+            return Playing();
+        }
+        Assert.Equal("Forest", Enter(3));
+        Assert.Equal("ProtectorOfTheForest", Enter(5));
+        Assert.Equal("CloudRuins", Enter(24));
     }
 
     [Fact]

@@ -56,7 +56,8 @@ public class bgmusic : MonoBehaviour
             area = "StartScreen";
         }
 
-        if (!gameData.prevRoom.Contains(area) && gameData.lastRoom != lastChangeSongName) {
+        prevRoomArea = gameData.prevRoom.Contains("Protector") ? "Protector" : gameData.prevRoom;
+        if (!prevRoomArea.Contains(area) && gameData.lastRoom != lastChangeSongName) {
             ChangeSong();
         }
     }
