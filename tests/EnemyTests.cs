@@ -62,6 +62,15 @@ public class EnemyTests : Host
             Assert.InRange(enemy.transform.position.x, 10.01f, 10.1f);
             Assert.InRange(enemy.transform.position.y, 1f, enemy == bubble ? 4.99f : 2.99f);
         }
+
+        // A wall between the cloud and the player on its right: it only sinks.
+        var wall = Thing("Wall", x: 11.1f, y: 3);
+        wall.layer = Ground;
+        wall.AddComponent<BoxCollider2D>();
+        var before = cloud.transform.position;
+        Frames(0.05f);
+        Assert.Equal(before.x, cloud.transform.position.x);
+        Assert.True(cloud.transform.position.y < before.y);
     }
 
     [Fact]

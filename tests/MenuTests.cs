@@ -102,6 +102,13 @@ public class MenuTests : Host
     [Fact]
     public void ContinueReadsTheSaveAndLoadsTheAreasCheckpoint()
     {
+        // No save yet: a new game's values and its first room
+        Menu().LoadSave();
+        Frames(0.05f);
+        Assert.Equal("Music, Forest 1", Scenes());
+        Assert.Equal((5, "Generic", "StartScreen"), (gameData.lives, gameData.lastBorder, gameData.lastRoom));
+        Restart();
+
         gameData.lives = 2;
         gameData.dash = true;
         gameData.lastBorder = "Spawn0";

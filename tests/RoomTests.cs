@@ -10,6 +10,7 @@ public class RoomTests : Host
     [InlineData(1, "Border2", "Music, Forest 6", "StartScreen")]
     [InlineData(6, "Spawn0", "Music, Forest 1", "StartScreen")]
     [InlineData(6, "Border0", "Music, Forest 11", "Forest")]
+    [InlineData(11, "Spawn0", "Music, Forest 6", "StartScreen")]
     [InlineData(32, "Border0", "Music, Caves 33", "Caves")]
     public void ADoorLeadsToTheRoomItsTableNamesOnceTheSpawnIsLeft(int room, string door, string scenes, string area)
     {

@@ -580,11 +580,11 @@ public class EnemyMovement : MonoBehaviour
             }
             if (System.Math.Abs(rb.position.x - playerMovement.rb.position.x) < 7.5)
             {
-               if (!Physics2D.BoxCast(coll.bounds.center, coll.bounds.size, 0f, Vector2.right * new Vector2(voidbubble.direction, 0), 0.25f, jumpableGround) || (!Physics2D.BoxCast(coll.bounds.center, coll.bounds.size, 0f, Vector2.up, 0.25f, jumpableGround) || directionModifier != 1))
+               if (!Physics2D.BoxCast(coll.bounds.center, coll.bounds.size, 0f, Vector2.right * new Vector2(cloud.direction, 0), 0.25f, jumpableGround) || (!Physics2D.BoxCast(coll.bounds.center, coll.bounds.size, 0f, Vector2.up, 0.25f, jumpableGround) || directionModifier != 1))
                {
-                  if (!Physics2D.BoxCast(coll.bounds.center, coll.bounds.size, 0f, Vector2.right * new Vector2(voidbubble.direction, 0), 0.25f, jumpableGround) || (!Physics2D.BoxCast(coll.bounds.center, coll.bounds.size, 0f, Vector2.down, 0.25f, jumpableGround) || directionModifier != -1))
+                  if (!Physics2D.BoxCast(coll.bounds.center, coll.bounds.size, 0f, Vector2.right * new Vector2(cloud.direction, 0), 0.25f, jumpableGround) || (!Physics2D.BoxCast(coll.bounds.center, coll.bounds.size, 0f, Vector2.down, 0.25f, jumpableGround) || directionModifier != -1))
                   {
-                     if (Physics2D.BoxCast(coll.bounds.center, coll.bounds.size, 0f, Vector2.right * new Vector2(voidbubble.direction, 0), 0.25f, jumpableGround))
+                     if (Physics2D.BoxCast(coll.bounds.center, coll.bounds.size, 0f, Vector2.right * new Vector2(cloud.direction, 0), 0.25f, jumpableGround))
                      {
                         transform.position = new Vector2(rb.position.x, rb.position.y - dir.y);
                      }

@@ -96,9 +96,9 @@ namespace UnityEngine
             File.WriteAllLines(file, Values.Select(p => p.Key + "=" + p.Value));
         }
 
-        public static string GetString(string key) => Values.TryGetValue(key, out var value) ? value : "";
+        public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var value) ? value : defaultValue;
         public static void SetInt(string key, int value) => SetString(key, value.ToString());
-        public static int GetInt(string key) => int.TryParse(GetString(key), out var value) ? value : 0;
+        public static int GetInt(string key, int defaultValue = 0) => int.TryParse(GetString(key), out var value) ? value : defaultValue;
     }
 
     public class AudioClip : Object { }

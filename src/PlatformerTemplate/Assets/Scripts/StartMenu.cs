@@ -59,7 +59,7 @@ public class StartMenu : MonoBehaviour
 
         //load data from player prefs to game data from your last play session on the current computer you are using
         //just switch variables one by one (rather than using a loop) since the types of the variables need to be specified
-        gameData.lives = PlayerPrefs.GetInt("lives");
+        gameData.lives = PlayerPrefs.GetInt("lives", 5);
         gameData.bossTrigger = PlayerPrefsWrapper.GetBool("bossTrigger");
         gameData.isListen = PlayerPrefsWrapper.GetBool("isListen");
         gameData.doubleJump = PlayerPrefsWrapper.GetBool("doubleJump");
@@ -72,10 +72,10 @@ public class StartMenu : MonoBehaviour
         gameData.hasLeftSpawn = PlayerPrefsWrapper.GetBool("hasLeftSpawn");
         gameData.UnloadedOldScenes = PlayerPrefsWrapper.GetBool("UnloadedOldScenes");
         gameData.JustClickedBack = PlayerPrefsWrapper.GetBool("JustClickedBack");
-        gameData.lastBorder = PlayerPrefs.GetString("lastBorder");
-        gameData.lastSignificantGameArea = PlayerPrefs.GetString("lastSignificantGameArea");
-        gameData.lastRoom = PlayerPrefs.GetString("lastRoom");
-        gameData.prevRoom = PlayerPrefs.GetString("prevRoom");
+        gameData.lastBorder = PlayerPrefs.GetString("lastBorder", "Generic");
+        gameData.lastSignificantGameArea = PlayerPrefs.GetString("lastSignificantGameArea", "StartScreen");
+        gameData.lastRoom = PlayerPrefs.GetString("lastRoom", "StartScreen");
+        gameData.prevRoom = PlayerPrefs.GetString("prevRoom", "Null");
 
 
         if (SceneManager.GetSceneAt(loadScenesLen - 1).name != "Music")
