@@ -89,6 +89,28 @@ public class BossTests : Host
     }
 
     [Fact]
+    public void TheProtectorKeepsFacingThePlayerAndItsJumpCarriesItTowardThePlayer()
+    {
+        Player(x: 10);
+        var boss = Boss<ProtectorOfTheForest>().Set("jumpableGround", (LayerMask)(1 << Ground));
+        boss.transform.position = new Vector3(5, 5);
+        var body = boss.GetComponent<Rigidbody2D>();
+        var sprite = boss.GetComponent<SpriteRenderer>();
+        gameData.bossTrigger = true;
+        Frames(0.05f);
+        bool facing = sprite.flipX;
+        Assert.Equal(2f, body.velocity.x);
+
+        Watch(() =>
+        {
+            Assert.Equal(facing, sprite.flipX);
+            return body.velocity.y == 10 ? "jump" : null;
+        }, "jump");
+        Frames(0.05f);
+        Assert.Equal(new Vector2(10, 10), body.velocity);
+    }
+
+    [Fact]
     public void TheGrasslandsKingMovesAtThePlayerAndFightsInThreePhases()
     {
         Player();
@@ -97,6 +119,11 @@ public class BossTests : Host
         gameData.bossTrigger = true;
         Frames(0.05f);
         Assert.Equal(-5f, body.velocity.x);
+        // Out of the fight (the player died) it does not attack.
+        gameData.bossTrigger = false;
+        Frames(4.5f);
+        Assert.Equal((0, 0, -5f), (Count("VoidSpirit(Clone)"), Count("VoidBubble(Clone)"), body.velocity.x));
+        gameData.bossTrigger = true;
         int lastSpirit = -100;
         string Attack()
         {

@@ -33,6 +33,7 @@ public class ProtectorOfTheForest : MonoBehaviour
     private bool PAUSED; // Indicates that the boss cannot move and currently attack
     private bool EnemiesSpawned; // There are enemies that boss spawned in the area
     private bool JustAttacked; // Indicates that the boss just got attacked by a player. Prevents health from taking 2 hits at the same time
+    private System.Random random = new System.Random(); // One generator, so that draws in the same moment differ
 
     private GameObject thrower2; // Instance of enemy for boss to spawn
     private GameObject jumper2; // Instance of enemy for boss to spawn
@@ -69,7 +70,7 @@ public class ProtectorOfTheForest : MonoBehaviour
         int prevDir = direction;
         if (!recentlyFlipSprite && !ProtectorAttacking && gameData.bossTrigger)
         {
-            if (playerMovement.rb.position.x > rb.position.x - 3.5f && direction == 1)
+            if (playerMovement.rb.position.x > rb.position.x - 3.5f)
             {
                 direction = -1;
             }
@@ -129,7 +130,7 @@ public class ProtectorOfTheForest : MonoBehaviour
         }
 
         // Move Left or Right depending on player placement (Run Animation only)
-        if (!PAUSED && gameData.bossTrigger)
+        if (!PAUSED && gameData.bossTrigger && !ProtectorAttacking)
         {
             rb.velocity = new Vector3(speed * -direction, rb.velocity.y, 0);
         }
@@ -154,7 +155,6 @@ public class ProtectorOfTheForest : MonoBehaviour
     private int chooseRandomAttack() {
         readyToAttack = false; // Boss will wait 4 seconds to attack again
         Invoke("ToggleAttack", 4f);
-        System.Random random = new System.Random();
         // Jump and Fall Attack phase
         if (phase == 1) {
             return random.Next(1, 3); // 1-2
@@ -270,6 +270,7 @@ public class ProtectorOfTheForest : MonoBehaviour
         if (playerDirection != direction)
         {
             sprite.flipX = !sprite.flipX;
+            direction = playerDirection;
         }
         for (int i = 0; i < 3; i++)
         {
@@ -294,7 +295,6 @@ public class ProtectorOfTheForest : MonoBehaviour
     private void SpawnEnemies()
     {
         EnemiesSpawned = true;
-        System.Random random = new System.Random();
         int enemyNumber = random.Next(2);
 
         if (enemyNumber == 0)

@@ -177,6 +177,8 @@ namespace UnityEngine
         internal bool started;
 
         public void Invoke(string methodName, float time) => Engine.invokes.Add((this, methodName, Engine.now + time));
+
+        public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => ReferenceEquals(i.target, this) && i.method == methodName);
     }
 
     /// <summary>

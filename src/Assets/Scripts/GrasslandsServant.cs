@@ -67,7 +67,7 @@ public class GrasslandsServant : MonoBehaviour
             }
         }
 
-        if (!PAUSED && readyToAttack)
+        if (!PAUSED && readyToAttack && gameData.bossTrigger)
         {
             int val = chooseRandomAttack();
             if (val == 1)

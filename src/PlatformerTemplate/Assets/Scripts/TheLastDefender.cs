@@ -18,6 +18,7 @@ public class TheLastDefender : MonoBehaviour
     private Animator anim;
     private Rigidbody2D rb;
     private int variation = 0;
+    private System.Random random = new System.Random();
 
     public PlayerMovement player;
     public Attack attack;
@@ -57,6 +58,7 @@ public class TheLastDefender : MonoBehaviour
     {
         if (PAUSED)
         {
+            CancelInvoke("SetAttackToNull");
             SetAttackToNull();
         }
         if (attackType == "thrust")
@@ -151,7 +153,6 @@ public class TheLastDefender : MonoBehaviour
     private void chooseRandomAttack()
     {
         readyToAttack = false;
-        System.Random random = new System.Random();
         int randomValue;
         if (phase == 1)
         {
@@ -188,7 +189,6 @@ public class TheLastDefender : MonoBehaviour
     private void ThrustAttack()
     {
         attackType = "thrust";
-        System.Random random = new System.Random();
         int rand = random.Next(0, 2);
         variation = rand;
         if (rand == 0)
@@ -206,7 +206,6 @@ public class TheLastDefender : MonoBehaviour
     private void ThrustAttackWithHeight()
     {
         attackType = "thrustjump";
-        System.Random random = new System.Random();
         int rand = random.Next(0, 2);
         variation = rand;
         if (rand == 0)
@@ -226,7 +225,6 @@ public class TheLastDefender : MonoBehaviour
     {
         attackType = "shieldthrow";
         //attack logic
-        System.Random random = new System.Random();
         int rand = random.Next(0, 2);
         variation = rand;
         if (rand == 0)
