@@ -117,7 +117,7 @@ public class PlayerMovement : MonoBehaviour
 
         // Run in the pressed direction unless player is faster (dash) or was just hit
         if (((directionFacing == -1 && Input.GetKey(KeyCode.LeftArrow)) || (directionFacing == 1 && Input.GetKey(KeyCode.RightArrow))) &&
-            (((rb.velocity.x <= speed * dirX && dirX > 0f) || (rb.velocity.x >= speed * dirX && dirX < 0f)) && justGotHit == 0) || dirX == 0f) {
+            (((rb.velocity.x <= speed * dirX && dirX > 0f) || (rb.velocity.x >= speed * dirX && dirX < 0f)) && justGotHit == 0) || (dirX == 0f && justGotHit == 0)) {
             rb.velocity = new Vector2(speed * dirX, rb.velocity.y);
         } else if (!IsGrounded() && !hasDashed) {
             rb.velocity = new Vector2(speed * dirX, rb.velocity.y);

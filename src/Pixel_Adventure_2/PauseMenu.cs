@@ -44,6 +44,7 @@ public class PauseMenu : MonoBehaviour
         gameData.lastRoom = "StartScreen";
         // Everthing below will be the set way for playerprefs
         PlayerPrefs.SetInt("lives", gameData.lives);
+        PlayerPrefs.SetInt("coins", gameData.coins);
         PlayerPrefsWrapper.SetBool("bossTrigger", gameData.bossTrigger);
         PlayerPrefsWrapper.SetBool("isListen", gameData.isListen);
         PlayerPrefsWrapper.SetBool("doubleJump", gameData.doubleJump);

@@ -73,6 +73,7 @@ public class CameraController : MonoBehaviour
             cameraAdjust = 0;
             PlayerControl = "up";
             canAdjust = false;
+            CancelInvoke("toggleCanAdjust");
         }
 
     }

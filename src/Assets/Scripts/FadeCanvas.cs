@@ -97,7 +97,7 @@ public class FadeCanvas : MonoBehaviour
         {
             canvas.alpha -= Time.deltaTime;
 
-            if (canvas.alpha == 1)
+            if (canvas.alpha == 0)
             {
                 fadeOut = false;
             }

@@ -32,6 +32,7 @@ public class StartMenu : MonoBehaviour
         SceneManager.LoadScene(1, LoadSceneMode.Additive);
         //reset game data for a new game
         gameData.lives = 5;
+        gameData.coins = 0;
         gameData.lastBorder = "Generic";
         gameData.bossTrigger = false;
         gameData.hasLeftSpawn = false;
@@ -60,6 +61,7 @@ public class StartMenu : MonoBehaviour
         //load data from player prefs to game data from your last play session on the current computer you are using
         //just switch variables one by one (rather than using a loop) since the types of the variables need to be specified
         gameData.lives = PlayerPrefs.GetInt("lives", 5);
+        gameData.coins = PlayerPrefs.GetInt("coins");
         gameData.bossTrigger = PlayerPrefsWrapper.GetBool("bossTrigger");
         gameData.isListen = PlayerPrefsWrapper.GetBool("isListen");
         gameData.doubleJump = PlayerPrefsWrapper.GetBool("doubleJump");
@@ -150,6 +152,7 @@ public class StartMenu : MonoBehaviour
     {
         //save every data to playerPrefs
         PlayerPrefs.SetInt("lives", gameData.lives);
+        PlayerPrefs.SetInt("coins", gameData.coins);
         PlayerPrefsWrapper.SetBool("bossTrigger", gameData.bossTrigger);
         PlayerPrefsWrapper.SetBool("isListen", gameData.isListen);
         PlayerPrefsWrapper.SetBool("doubleJump", gameData.doubleJump);
