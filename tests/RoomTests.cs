@@ -10,7 +10,7 @@ public class RoomTests : Host
     [InlineData(1, "Border2", "Music, Forest 6", "StartScreen")]
     [InlineData(6, "Spawn0", "Music, Forest 1", "StartScreen")]
     [InlineData(6, "Border0", "Music, Forest 11", "Forest")]
-    [InlineData(11, "Spawn0", "Music, Forest 6", "StartScreen")]
+    [InlineData(11, "Span0", "Music, Forest 6", "StartScreen")]
     [InlineData(32, "Border0", "Music, Caves 33", "Caves")]
     public void ADoorLeadsToTheRoomItsTableNamesOnceTheSpawnIsLeft(int room, string door, string scenes, string area)
     {
@@ -34,6 +34,7 @@ public class RoomTests : Host
 
     [Theory]
     [InlineData(6, "Border2", "Forest 1", 10, 1, false)]
+    [InlineData(6, "Span0", "Forest 11", 20, 1, false)]
     [InlineData(1, "Spawn0", "Forest 3", 21, 1, false)]
     [InlineData(1, "Spawn0", "Forest 6", 20, 4, true)]
     [InlineData(12, "Border1", "Grasslands 13", 11, 1, false)]

@@ -217,7 +217,7 @@ public class NextRoom : MonoBehaviour
         {
             SceneManager.LoadScene(9, LoadSceneMode.Additive);
         }
-        else if (SceneManager.GetSceneAt(plusOne).buildIndex == 11 && name.Contains("Spawn0"))
+        else if (SceneManager.GetSceneAt(plusOne).buildIndex == 11 && name.Contains("Span0"))
         {
             SceneManager.LoadScene(6, LoadSceneMode.Additive);
         }
