@@ -467,7 +467,7 @@ public class EnemyMovement : MonoBehaviour
             // Void blob doesn't get a special animation but it does have the same kind of cooldown as the thrower, however they throw from a distance
             if (!attackedRecently && System.Math.Abs(playerMovement.rb.position.x - rb.position.x) < 4.5)
             {
-               GameObject proj = GameObject.Instantiate(projectile, new Vector3(transform.position.x + -3 * voidblob.direction, transform.position.y + 1, 0), Quaternion.identity) as GameObject;
+               GameObject proj = GameObject.Instantiate(projectile, new Vector3(transform.position.x + -3 * voidblob.direction, transform.position.y + 1, 0), Quaternion.identity);
                proj.transform.parent = enemies.transform; // Places the projectile under the enemies GameObject
                attackedRecently = true; // Goes on a cooldown
                Invoke("toggleAttackedRecently", 10);
@@ -692,8 +692,8 @@ public class EnemyMovement : MonoBehaviour
             // Makes clouds extra delightful by exploding into more clouds
             if (EnemyType == "Cloud")
             {
-               GameObject proj = GameObject.Instantiate(projectile, new Vector3(transform.position.x + -3 * cloud.direction, transform.position.y + 1, 0), Quaternion.identity) as GameObject;
-               GameObject proj2 = GameObject.Instantiate(projectile, new Vector3(transform.position.x + -3 * -cloud.direction, transform.position.y + 1, 0), Quaternion.identity) as GameObject;
+               GameObject proj = GameObject.Instantiate(projectile, new Vector3(transform.position.x + -3 * cloud.direction, transform.position.y + 1, 0), Quaternion.identity);
+               GameObject proj2 = GameObject.Instantiate(projectile, new Vector3(transform.position.x + -3 * -cloud.direction, transform.position.y + 1, 0), Quaternion.identity);
                proj.transform.parent = enemies.transform;
                proj2.transform.parent = enemies.transform;
 
@@ -816,7 +816,7 @@ public class EnemyMovement : MonoBehaviour
    // If a new thrower projectile is needed it is called here
    private void ThrowerProjectile()
    {
-      GameObject proj = GameObject.Instantiate(projectile, new Vector3(transform.position.x + -1 * thrower.direction, transform.position.y, 0), Quaternion.identity) as GameObject;
+      GameObject proj = GameObject.Instantiate(projectile, new Vector3(transform.position.x + -1 * thrower.direction, transform.position.y, 0), Quaternion.identity);
       proj.transform.parent = enemies.transform;
       proj.GetComponent<Rigidbody2D>().velocity = new Vector3(-thrower.direction * 3, 8, 0);
    }

@@ -277,7 +277,7 @@ public class ProtectorOfTheForest : MonoBehaviour
             // Instantiate, Set the location of apple, Properly Neutralize Size of Apple, Set direction of apple
             GameObject newObj = Instantiate(projectile, new Vector3(transform.position.x + (-3 * playerDirection), transform.position.y, 0), Quaternion.identity);
             newObj.transform.parent = gameObject.transform;
-            newObj.GetComponent<Rigidbody2D>().velocity = new Vector3(-playerDirection*5, (float)i*3, 0);
+            newObj.GetComponent<Rigidbody2D>().velocity = new Vector3(-playerDirection*5, i*3, 0);
         }
     }
 
