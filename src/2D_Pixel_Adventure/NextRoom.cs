@@ -29,9 +29,9 @@ public class NextRoom : MonoBehaviour
         gameData.UnloadedOldScenes = false;
         gameData.lastBorder = name;
         gameData.lastBorderPosition = t.position;
-        string check = SceneManager.GetSceneAt(0).name;
+        string sceneName = SceneManager.GetSceneAt(0).name;
         int plusOne = 0;
-        if (check == "Music") { plusOne = 1; }
+        if (sceneName == "Music") { plusOne = 1; }
         int last = SceneManager.sceneCount - 1;
         if (last >= 1 ) {
             if(SceneManager.GetSceneAt(last-1).name != "Music")

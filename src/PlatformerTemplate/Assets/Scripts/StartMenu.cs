@@ -3,13 +3,13 @@ using UnityEngine.SceneManagement;
 
 public class StartMenu : MonoBehaviour
 {
-    string test;
+    string sceneName;
     int idx;
     private void Start()
     {
-        test = SceneManager.GetSceneAt(0).name;
+        sceneName = SceneManager.GetSceneAt(0).name;
         idx = 0;
-        if (test == "Music")
+        if (sceneName == "Music")
         {
             idx = 1;
         }

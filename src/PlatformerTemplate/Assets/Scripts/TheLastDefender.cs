@@ -317,14 +317,14 @@ public class TheLastDefender : MonoBehaviour
 
     private void EndScreen()
     {
-        int a = SceneManager.sceneCount - 1;
-        if (SceneManager.GetSceneAt(a - 1).name != "Music")
+        int last = SceneManager.sceneCount - 1;
+        if (SceneManager.GetSceneAt(last - 1).name != "Music")
         {
-            SceneManager.UnloadSceneAsync(SceneManager.GetSceneAt(a - 1), UnloadSceneOptions.UnloadAllEmbeddedSceneObjects);
+            SceneManager.UnloadSceneAsync(SceneManager.GetSceneAt(last - 1), UnloadSceneOptions.UnloadAllEmbeddedSceneObjects);
         }
         else
         {
-            SceneManager.UnloadSceneAsync(SceneManager.GetSceneAt(a), UnloadSceneOptions.UnloadAllEmbeddedSceneObjects);
+            SceneManager.UnloadSceneAsync(SceneManager.GetSceneAt(last), UnloadSceneOptions.UnloadAllEmbeddedSceneObjects);
         }
 
         Cursor.visible = true;
